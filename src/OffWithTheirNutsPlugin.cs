@@ -168,7 +168,7 @@ public sealed class OffWithTheirNutsPlugin : BaseUnityPlugin
         ZDO target = ZDOMan.instance?.GetZDO(id);
         if (target == null || !IsSterilityChangeAllowed(requester, target))
         {
-            serverSync.Notify(requester, PlayerNoticeKind.NotAllowed);
+            serverSync.Notify(requester, PlayerNoticeKind.TargetUnavailable);
             return;
         }
 
@@ -184,7 +184,7 @@ public sealed class OffWithTheirNutsPlugin : BaseUnityPlugin
 
         if (!requestedState && serverSync.IsIrreversibleSterilizationEnabled)
         {
-            serverSync.Notify(requester, PlayerNoticeKind.IrreversibleSterilizationLocked);
+            serverSync.Notify(requester, PlayerNoticeKind.FertilityRestorationBlocked);
             return;
         }
 
@@ -693,12 +693,12 @@ public sealed class OffWithTheirNutsPlugin : BaseUnityPlugin
 
         if (resetting)
         {
-            serverSync.Notify(requester, PlayerNoticeKind.ResetAlreadyRunning);
+            serverSync.Notify(requester, PlayerNoticeKind.ResetRunning);
             return;
         }
 
         // The flag is set before the coroutine starts, so a second request arriving in between
-        // receives ResetAlreadyRunning.
+        // receives ResetRunning.
         resetting = true;
         Stopwatch duration = Stopwatch.StartNew();
         serverSync.Notify(requester, PlayerNoticeKind.ResetStarted);

@@ -4,6 +4,8 @@ namespace OffWithTheirNuts
 {
     /// <summary>
     ///     Supplies the text shown by the mod in one language.
+    /// Base for one language's on-screen text. Every string is abstract, so adding a key forces each
+    /// language class to supply it at compile time.
     /// </summary>
     internal abstract class TextResources
     {
@@ -14,6 +16,10 @@ namespace OffWithTheirNuts
 
         /// <summary>
         ///     Creates a plural text selected by this language's rules.
+        /// Only other is required. Categories a language does not use stay null. The Plural is bound to
+        /// this instance's PluralRules, so a form is always chosen by the rules of the same language.
+        /// Derived classes call this from expression-bodied properties, so each read builds a new
+        /// Plural.
         /// </summary>
         protected Plural MakePlural(string other, string zero = null, string one = null, string two = null, string few = null, string many = null) =>
             new Plural(PluralRules, other, zero, one, two, few, many);
@@ -225,6 +231,8 @@ namespace OffWithTheirNuts
 
         /// <summary>
         ///     The result of restoring fertility in bulk.
+        /// Shared placeholders across all translations: {0} is the number of animals, {1} the elapsed
+        /// seconds. A translation may reorder them but must keep both indices.
         /// </summary>
         internal abstract Plural ResetResult { get; }
 
