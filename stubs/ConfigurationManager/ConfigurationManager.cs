@@ -41,11 +41,13 @@ public sealed class ConfigurationManager : BaseUnityPlugin
     }
 
     /// <summary>
-    /// Draws the entry with this display name while its control is clicked.
+    /// Draws the entry with this display name, or the button with this label, while its control is
+    /// clicked.
     /// </summary>
     public bool Click(string name)
     {
-        SettingEntry? setting = Find(name);
+        SettingEntry? setting = Find(name) ?? settings.FirstOrDefault(candidate =>
+            Draw(candidate).StartsWith("<" + name + ">", StringComparison.OrdinalIgnoreCase));
         if (setting == null)
             return false;
         GUILayout.ClickNext = true;

@@ -70,7 +70,7 @@ public sealed class Growup : MonoBehaviour
 }
 
 /// <summary>
-/// Each interval an owned, tamed creature that is ready and has a tamed partner of its kind nearby
+/// Each interval an owned, tamed creature that is ready and has a ready partner of its kind nearby
 /// gains a love point; at the threshold it becomes pregnant, and after the pregnancy it gives birth
 /// to its young beside it.
 /// </summary>
@@ -142,7 +142,7 @@ public sealed class Procreation : MonoBehaviour
     private bool HasPartner(ZDO zdo) => loaded.Any(other =>
         other != this &&
         other.m_nview.GetZDO()?.GetPrefab() == zdo.GetPrefab() &&
-        other.m_tameable.IsTamed() &&
+        other.ReadyForProcreation() &&
         (other.transform.position - transform.position).magnitude <= m_partnerCheckRange);
 
     private void GiveBirth(ZDO zdo)

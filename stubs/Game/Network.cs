@@ -22,7 +22,10 @@ public sealed class ZNet : MonoBehaviour
     private readonly List<ZNetPeer> m_peers = new();
     private TcpListener? listener;
     private double timeOffset;
-    private bool peerInfoSent;
+    /// <summary>
+    /// The connection to the server, made in Awake and taken up by the first frame.
+    /// </summary>
+    private ZSocket? joining;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Awake()
@@ -39,7 +42,7 @@ public sealed class ZNet : MonoBehaviour
 
         var client = new TcpClient();
         client.Connect(IPAddress.Loopback, m_port);
-        AddPeer(new ZSocket(client), true);
+        joining = new ZSocket(client);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -57,6 +60,12 @@ public sealed class ZNet : MonoBehaviour
     {
         while (listener != null && listener.Pending())
             AddPeer(new ZSocket(listener.AcceptTcpClient()), false);
+        if (joining != null)
+        {
+            AddPeer(joining, true);
+            SendPeerInfo(GetServerPeer()!);
+            joining = null;
+        }
 
         foreach (ZNetPeer peer in m_peers.ToArray())
         {
@@ -68,12 +77,6 @@ public sealed class ZNet : MonoBehaviour
             }
         }
 
-        ZNetPeer? server = GetServerPeer();
-        if (server != null && !peerInfoSent)
-        {
-            peerInfoSent = true;
-            SendPeerInfo(server);
-        }
         ZDOMan.instance?.Update();
     }
 

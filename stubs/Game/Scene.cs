@@ -17,8 +17,17 @@ public sealed class ZNetScene : MonoBehaviour
         m_prefabs.AddRange(CreatePrefabs());
     }
 
+    /// <summary>
+    /// Leaving the world takes its live objects with it.
+    /// </summary>
     private void OnDestroy()
     {
+        foreach (ZNetView view in m_instances.Values)
+        {
+            if (view != null)
+                DestroyImmediate(view.gameObject);
+        }
+        m_instances.Clear();
         if (instance == this)
             instance = null;
     }
@@ -88,9 +97,9 @@ public sealed class ZNetScene : MonoBehaviour
             Prefab("Player", typeof(ZNetView), typeof(Player), typeof(CapsuleCollider)),
             Prefab("Deer", typeof(ZNetView), typeof(Character), typeof(CapsuleCollider)),
         ];
-        GameObject piggy = Creature(prefabs, "Boar_piggy", "Boar piggy", "boar", null, typeof(Growup));
-        Creature(prefabs, "Boar", "Boar", "boar", piggy);
-        Creature(prefabs, "Wolf", "Wolf", "wolf", null);
+        GameObject piggy = Creature(prefabs, "Boar_piggy", "boar", null, typeof(Growup));
+        Creature(prefabs, "Boar", "boar", piggy);
+        Creature(prefabs, "Wolf", "wolf", null);
         return prefabs;
     }
 
@@ -98,11 +107,10 @@ public sealed class ZNetScene : MonoBehaviour
     /// A tameable, breeding creature with its kind's birth and love effects; one without young of
     /// its own bears its kind.
     /// </summary>
-    private static GameObject Creature(List<GameObject> prefabs, string name, string displayName, string kind, GameObject? young, params Type[] extra)
+    private static GameObject Creature(List<GameObject> prefabs, string name, string kind, GameObject? young, params Type[] extra)
     {
         GameObject creature = Prefab(name, [typeof(ZNetView), typeof(Character), typeof(Tameable), typeof(Procreation), typeof(CapsuleCollider), .. extra]);
         prefabs.Add(creature);
-        creature.GetComponent<Character>()!.m_name = displayName;
         Procreation procreation = creature.GetComponent<Procreation>()!;
         procreation.m_offspring = young ?? creature;
         procreation.m_birthEffects = Effects(prefabs, ($"vfx_{kind}_birth", typeof(Renderer)));
@@ -135,6 +143,8 @@ public sealed class ZNetScene : MonoBehaviour
         prefab.SetActive(false);
         foreach (Type component in components)
             prefab.AddComponent(component);
+        if (prefab.GetComponent<Character>() is Character character)
+            character.m_name = name;
         return prefab;
     }
 }
