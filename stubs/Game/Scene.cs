@@ -70,16 +70,16 @@ public sealed class ZNetScene : MonoBehaviour
 
         foreach ((ZDO zdo, ZNetView view) in m_instances.ToArray())
         {
+            if (view != null && zdo.IsOwner())
+                zdo.SetPosition(view.transform.position);
+            else if (view != null)
+                view.transform.position = zdo.GetPosition();
             if (view == null || !Near(zdo))
             {
                 m_instances.Remove(zdo);
                 if (view != null)
                     Destroy(view.gameObject);
             }
-            else if (zdo.IsOwner())
-                zdo.SetPosition(view.transform.position);
-            else
-                view.transform.position = zdo.GetPosition();
         }
 
         foreach (ZDO zdo in manager.Objects.ToArray())

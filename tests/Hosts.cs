@@ -1,0 +1,156 @@
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using Example;
+using UnityEngine;
+
+// The plug-in and the game keep static state, so tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests;
+
+/// <summary>
+/// A world of the console host run in this process, one frame after each command, with what it
+/// prints captured.
+/// </summary>
+internal sealed class HostSession : IDisposable
+{
+    private static readonly TextWriter Console0 = Console.Out;
+    private readonly StringWriter output = new();
+    private int read;
+
+    internal HostSession(params string[] args) : this(true, args)
+    {
+    }
+
+    internal HostSession(bool openWorld, params string[] args)
+    {
+        Console.SetOut(output);
+        Host = new GameHost(args.Length > 0 ? args : ["host", FreePort().ToString()]);
+        Host.LoadPlugins();
+        if (openWorld)
+            Host.OpenWorld();
+    }
+
+    internal GameHost Host { get; }
+
+    /// <summary>
+    /// Runs the commands and the frames that a wait asks for; returns what they printed.
+    /// </summary>
+    internal string Run(params string[] commands)
+    {
+        foreach (string command in commands)
+        {
+            Host.Execute(command);
+            Host.Frame(0.02);
+            while (Engine.Now < Host.WaitUntil)
+                Host.Frame(0.02);
+        }
+        string all = output.ToString();
+        string text = all[read..];
+        read = all.Length;
+        return text;
+    }
+
+    internal string Spawn(string what) => Regex.Match(Run("spawn " + what), @"spawn \S+ (\S+)").Groups[1].Value;
+
+    public void Dispose()
+    {
+        Host.Quit();
+        PlatformPrefs.SetString("language", "English");
+        Console.SetOut(Console0);
+    }
+
+    internal static int FreePort()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+}
+
+/// <summary>
+/// The console host run as its own process, as a player starts it.
+/// </summary>
+internal sealed class HostProcess : IDisposable
+{
+    private readonly Process process;
+    private readonly List<string> lines = new();
+    private int read;
+
+    internal HostProcess(params string[] args)
+    {
+        var start = new ProcessStartInfo("dotnet")
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+        };
+        start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Example.dll"));
+        foreach (string arg in args)
+            start.ArgumentList.Add(arg);
+        process = Process.Start(start)!;
+        process.OutputDataReceived += (_, line) =>
+        {
+            lock (lines)
+            {
+                if (line.Data != null)
+                    lines.Add(line.Data);
+            }
+        };
+        process.BeginOutputReadLine();
+        WaitFor(args[0] == "join" ? "Peer Host connected" : "Serving on");
+    }
+
+    internal void Send(string command) => process.StandardInput.WriteLine(command);
+
+    /// <summary>
+    /// Waits for the next line that holds the text; the lines before it are passed over.
+    /// </summary>
+    internal string WaitFor(string text, double seconds = 20)
+    {
+        var clock = Stopwatch.StartNew();
+        while (clock.Elapsed.TotalSeconds < seconds)
+        {
+            lock (lines)
+            {
+                int index = lines.FindIndex(read, line => line.Contains(text));
+                if (index >= 0)
+                {
+                    read = index + 1;
+                    return lines[index];
+                }
+            }
+            Thread.Sleep(20);
+        }
+        lock (lines)
+            throw new TimeoutException($"No \"{text}\" in:\n{string.Join("\n", lines[read..])}");
+    }
+
+    /// <summary>
+    /// The lines printed since the last one waited for, once the marker that follows them is seen.
+    /// </summary>
+    internal string[] LinesUntil(string marker)
+    {
+        int start = read;
+        WaitFor(marker);
+        lock (lines)
+            return lines[start..(read - 1)].ToArray();
+    }
+
+    internal string Spawn(string what)
+    {
+        Send("spawn " + what);
+        return Regex.Match(WaitFor("spawn "), @"spawn \S+ (\S+)").Groups[1].Value;
+    }
+
+    public void Dispose()
+    {
+        process.StandardInput.Close();
+        if (!process.WaitForExit(10000))
+            process.Kill(true);
+        process.Dispose();
+    }
+}
