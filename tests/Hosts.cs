@@ -154,3 +154,55 @@ internal sealed class HostProcess : IDisposable
         process.Dispose();
     }
 }
+
+/// <summary>
+/// A client that speaks the network's wire form itself, to send the server what the plug-in
+/// would not: it joins with its own session id, platform id and character record.
+/// </summary>
+internal sealed class RawPeer : IDisposable
+{
+    private readonly ZSocket socket;
+    private readonly ZRpc rpc;
+    private readonly List<byte[]> received = new();
+
+    internal RawPeer(HostSession session, long uid, string platformId, ZDOID character)
+    {
+        socket = new ZSocket(new TcpClient("127.0.0.1", ZNet.m_port));
+        rpc = new ZRpc(socket);
+        rpc.Register<ZPackage>(OffWithTheirNuts.Constants.ControlRpc, (_, package) => received.Add(package.GetArray()));
+        var info = new ZPackage();
+        info.Write(uid);
+        info.Write(platformId);
+        info.Write(character);
+        info.Write(0d);
+        rpc.Invoke("PeerInfo", info);
+        session.Run("wait 0.1");
+    }
+
+    /// <summary>
+    /// Sends a control packet: the command byte, then the payload.
+    /// </summary>
+    internal void Send(OffWithTheirNuts.NetworkCommand command, Action<ZPackage>? fill = null)
+    {
+        var package = new ZPackage();
+        package.Write((byte)command);
+        fill?.Invoke(package);
+        rpc.Invoke(OffWithTheirNuts.Constants.ControlRpc, package);
+    }
+
+    /// <summary>
+    /// The kinds of the notices that have arrived since the last call.
+    /// </summary>
+    internal List<OffWithTheirNuts.PlayerNoticeKind> Notices()
+    {
+        rpc.Update();
+        List<OffWithTheirNuts.PlayerNoticeKind> kinds = received
+            .Where(data => data[0] == (byte)OffWithTheirNuts.NetworkCommand.LocalizedNotice)
+            .Select(data => (OffWithTheirNuts.PlayerNoticeKind)data[1])
+            .ToList();
+        received.Clear();
+        return kinds;
+    }
+
+    public void Dispose() => socket.Close();
+}
