@@ -102,9 +102,32 @@ internal sealed class HostProcess : IDisposable
         };
         process.BeginOutputReadLine();
         WaitFor(args[0] == "join" ? "Peer Host connected" : "Serving on");
+        if (args[0] != "join")
+            return;
+        // The world settings follow the connection: a client is ready once its window shows them.
+        Until("config", "Enable mod | [x] Enabled");
+        Send("close");
     }
 
     internal void Send(string command) => process.StandardInput.WriteLine(command);
+
+    /// <summary>
+    /// Sends the command again each second until a line holds the text.
+    /// </summary>
+    internal string Until(string command, string text)
+    {
+        for (int attempt = 1; ; attempt++)
+        {
+            Send(command);
+            try
+            {
+                return WaitFor(text, attempt < 20 ? 1 : 20);
+            }
+            catch (TimeoutException) when (attempt < 20)
+            {
+            }
+        }
+    }
 
     /// <summary>
     /// Waits for the next line that holds the text; the lines before it are passed over.
@@ -126,7 +149,7 @@ internal sealed class HostProcess : IDisposable
             Thread.Sleep(20);
         }
         lock (lines)
-            throw new TimeoutException($"No \"{text}\" in:\n{string.Join("\n", lines[read..])}");
+            throw new TimeoutException($"No \"{text}\" in:\n{string.Join("\n", lines)}");
     }
 
     /// <summary>
