@@ -55,6 +55,19 @@ internal sealed class HostSession : IDisposable
 
     internal string Spawn(string what) => Regex.Match(Run("spawn " + what), @"spawn \S+ (\S+)").Groups[1].Value;
 
+    /// <summary>
+    /// Runs frames while real time passes, so that what other processes or threads sent arrives
+    /// and its answers go out.
+    /// </summary>
+    internal void Settle()
+    {
+        for (int frame = 0; frame < 25; frame++)
+        {
+            Host.Frame(0.02);
+            Thread.Sleep(5);
+        }
+    }
+
     public void Dispose()
     {
         Host.Quit();
@@ -199,7 +212,7 @@ internal sealed class RawPeer : IDisposable
         info.Write(character);
         info.Write(0d);
         rpc.Invoke("PeerInfo", info);
-        session.Run("wait 0.1");
+        session.Settle();
     }
 
     /// <summary>

@@ -62,15 +62,17 @@ public class MultiplayerTests
         guest.Send(NetworkCommand.Toggle, package => { package.Write(new ZDOID(1, 1)); package.Write(true); package.Write((byte)0); });
         guest.Send(NetworkCommand.SetEnabled, package => package.Write(false));
         guest.Send(NetworkCommand.ResetAll);
-        Assert.Contains("Enable mod | [x] Enabled |", session.Run("wait 0.5", "config"));
+        session.Settle();
+        Assert.Contains("Enable mod | [x] Enabled |", session.Run("config"));
         Assert.Empty(guest.Notices());
 
         guest.Send(NetworkCommand.Toggle, package => { package.Write(new ZDOID(1, 1)); package.Write(true); });
         admin.Send(NetworkCommand.SetEnabled, package => package.Write(false));
-        Assert.Contains("Enable mod | [ ] Disabled |", session.Run("wait 0.5", "config"));
+        session.Settle();
+        Assert.Contains("Enable mod | [ ] Disabled |", session.Run("config"));
         Assert.Equal([PlayerNoticeKind.TargetUnavailable], guest.Notices());
         admin.Send(NetworkCommand.ResetAll);
-        session.Run("wait 0.5");
+        session.Settle();
         Assert.Equal([PlayerNoticeKind.ResetStarted, PlayerNoticeKind.ResetResult], admin.Notices());
     }
 
@@ -101,16 +103,15 @@ public class MultiplayerTests
         ZDO player = ZDOMan.instance!.CreateNewZDO(new Vector3(5.6f, 0f, 0f), "Player".GetStableHashCode());
         player.SetOwner(77);
         using var guest = new RawPeer(session, 77, "G2", player.m_uid);
-        session.Run("wait 0.1");
         Assert.Equal(role == "host", ZNetScene.instance!.FindInstance(boar) != null);
 
         guest.Send(NetworkCommand.Toggle, package => { package.Write(boar); package.Write(true); });
-        session.Run("wait 0.5");
+        session.Settle();
         Assert.Equal([PlayerNoticeKind.TargetUnavailable], guest.Notices());
 
         player.SetPosition(new Vector3(5.4f, 0f, 0f));
         guest.Send(NetworkCommand.Toggle, package => { package.Write(boar); package.Write(true); });
-        session.Run("wait 0.5");
+        session.Settle();
         Assert.Equal([PlayerNoticeKind.Sterilized], guest.Notices());
     }
 
