@@ -106,12 +106,12 @@ public sealed class Localization
 {
     public static Localization instance { get; } = new();
 
-    public string Language { get; private set; } = "English";
+    private string language = "English";
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool SetupLanguage(string language)
     {
-        Language = language;
+        this.language = language;
         return true;
     }
 }

@@ -38,8 +38,8 @@ public static class Engine
     /// </summary>
     public static void DestroyAll()
     {
-        while (behaviours.Count > 0)
-            DestroyNow(behaviours[0].gameObject);
+        foreach (MonoBehaviour behaviour in behaviours.ToArray())
+            DestroyNow(behaviour.gameObject);
     }
 
     internal static void Wake(MonoBehaviour behaviour)
