@@ -16,7 +16,7 @@ namespace Tests;
 /// </summary>
 internal sealed class HostSession : IDisposable
 {
-    private static readonly TextWriter Console0 = Console.Out;
+    private static readonly TextWriter OriginalOut = Console.Out;
     private readonly StringWriter output = new();
     private int read;
 
@@ -72,7 +72,7 @@ internal sealed class HostSession : IDisposable
     {
         Host.Quit();
         PlatformPrefs.SetString("language", "English");
-        Console.SetOut(Console0);
+        Console.SetOut(OriginalOut);
     }
 
     internal static int FreePort()
