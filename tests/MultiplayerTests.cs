@@ -29,6 +29,25 @@ public class MultiplayerTests
     }
 
     [Fact]
+    public void AnotherClientSterilizesTheAnimalOfAnOwnerWhoLeft()
+    {
+        string port = HostSession.FreePort().ToString();
+        using var server = new HostProcess("server", port);
+        using var stayer = new HostProcess("join", port, "A1");
+        string boar;
+        using (var leaver = new HostProcess("join", port, "G2"))
+        {
+            boar = leaver.Spawn("Boar tame 0 2");
+            stayer.Until($"status {boar}", "tamed yes");
+        }
+        server.WaitFor("Peer G2 disconnected");
+
+        stayer.Send($"look {boar}");
+        stayer.Send("press U");
+        stayer.WaitFor("[TopLeft] Animal sterilized");
+    }
+
+    [Fact]
     public void ClientsGetTheWorldSettingsAndOnlyAdminsChangeThem()
     {
         string port = HostSession.FreePort().ToString();

@@ -74,6 +74,8 @@ public sealed class ZNet : MonoBehaviour
             {
                 m_peers.Remove(peer);
                 Console.WriteLine($"Peer {peer.m_socket.GetHostName()} disconnected");
+                if (IsServer())
+                    ZDOMan.instance?.ReleaseOwned(peer.m_uid, m_peers);
             }
         }
 

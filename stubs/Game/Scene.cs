@@ -4,7 +4,7 @@ using UnityEngine;
 
 public sealed class ZNetScene : MonoBehaviour
 {
-    private const float LoadRange = 64f;
+    internal const float LoadRange = 64f;
 
     public static ZNetScene? instance;
 

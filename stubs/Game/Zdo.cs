@@ -1,5 +1,5 @@
 // Stand-in for the game's world records: ZDOs with their values and owner, and the manager that
-// keeps them and syncs every change to the other peers.
+// keeps them, syncs every change to the other peers and hands a departed peer's records on.
 using System.Globalization;
 using UnityEngine;
 
@@ -232,6 +232,25 @@ public sealed class ZDOMan
     /// Sends every record to a peer that has just become ready.
     /// </summary>
     internal void SendAll(ZNetPeer peer) => SendTo(peer, m_objectsByID.Values.ToArray());
+
+    /// <summary>
+    /// Gives each record that a departed peer owned to the nearest player within the load range,
+    /// the server's own included, or to no owner while no player is near.
+    /// </summary>
+    internal void ReleaseOwned(long departed, List<ZNetPeer> peers)
+    {
+        var players = peers.Where(peer => peer.IsReady() && GetZDO(peer.m_characterID) != null)
+            .Select(peer => (Owner: peer.m_uid, Position: GetZDO(peer.m_characterID)!.GetPosition()))
+            .ToList();
+        if (Player.m_localPlayer != null)
+            players.Add((m_sessionID, Player.m_localPlayer.transform.position));
+        foreach (ZDO zdo in m_objectsByID.Values.Where(zdo => zdo.GetOwner() == departed).ToArray())
+        {
+            float Distance((long Owner, Vector3 Position) player) => (player.Position - zdo.GetPosition()).magnitude;
+            zdo.SetOwner(players.Where(player => Distance(player) <= ZNetScene.LoadRange)
+                .OrderBy(Distance).Select(player => player.Owner).FirstOrDefault());
+        }
+    }
 
     internal void RPC_ZDOData(ZNetPeer peer, ZPackage package)
     {
