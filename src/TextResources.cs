@@ -25,7 +25,7 @@ namespace OffWithTheirNuts
             new Plural(PluralRules, other, zero, one, two, few, many);
 
         /// <summary>
-        ///     Text shown instead of the adult status for a sterile animal.
+        ///     Status line shown for a sterile animal, before the first hover line that starts with "[".
         /// </summary>
         internal abstract string SterileStatus { get; }
 
@@ -140,12 +140,12 @@ namespace OffWithTheirNuts
         internal string EnableDescription => EnabledDescription;
 
         /// <summary>
-        ///     Value for active sterilization shortcuts.
+        ///     Label of an on/off setting that is on.
         /// </summary>
         internal abstract string Enabled { get; }
 
         /// <summary>
-        ///     Value for disabled sterilization shortcuts.
+        ///     Label of an on/off setting that is off.
         /// </summary>
         internal abstract string Disabled { get; }
 
@@ -215,7 +215,7 @@ namespace OffWithTheirNuts
         internal abstract string FertileAgain { get; }
 
         /// <summary>
-        ///     Message shown by an individual restoration attempt when the server mod is deactivated.
+        ///     Message shown by an individual restoration attempt while sterilization is irreversible.
         /// </summary>
         internal abstract string FertilityRestorationBlocked { get; }
 
