@@ -50,6 +50,6 @@ internal sealed class GameUiLanguage
 
     private static TextResources ReadTextResources()
     {
-        return LocalizationCore.ForLanguage(PlatformPrefs.GetString("language", "English"));
+        return LocalizationCore.ForLanguage(PlatformPrefs.GetString("language", LocalizationCore.DefaultLanguage));
     }
 }

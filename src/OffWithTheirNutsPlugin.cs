@@ -16,7 +16,7 @@ namespace OffWithTheirNuts;
 /// Every player must run the mod with a matching patch version, because sterility state and
 /// requests travel between peers.
 /// </summary>
-[BepInPlugin("brivenia.OffWithTheirNuts", "Off With Their Nuts!", "1.0.0")]
+[BepInPlugin(Constants.PluginId, Constants.PluginName, Constants.PluginVersion)]
 [BepInDependency(Jotunn.Main.ModGuid, BepInDependency.DependencyFlags.HardDependency)]
 [NetworkCompatibility(CompatibilityLevel.EveryoneMustHaveMod, VersionStrictness.Patch)]
 public sealed class OffWithTheirNutsPlugin : BaseUnityPlugin
@@ -74,7 +74,7 @@ public sealed class OffWithTheirNutsPlugin : BaseUnityPlugin
 
     private void Awake()
     {
-        harmony = new Harmony("brivenia.OffWithTheirNuts");
+        harmony = new Harmony(Constants.PluginId);
         // On any failure, patches are removed and the language handler is detached. The instance
         // is never assigned, so the plugin stays inactive.
         try
@@ -103,13 +103,13 @@ public sealed class OffWithTheirNutsPlugin : BaseUnityPlugin
             // Assigned last, so patches that run during initialization still see no active
             // instance.
             instance = this;
-            Logger.LogInfo("Off With Their Nuts! 1.0.0 loaded.");
+            Logger.LogInfo(Constants.PluginName + " " + Constants.PluginVersion + " loaded.");
         }
         catch (Exception exception)
         {
             harmony.UnpatchSelf();
             ReleaseUiLanguage();
-            Logger.LogError("Off With Their Nuts! was disabled during initialization. " + exception);
+            Logger.LogError(Constants.PluginName + " was disabled during initialization. " + exception);
         }
     }
 

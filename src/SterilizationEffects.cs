@@ -10,7 +10,7 @@ internal sealed class SterilizationEffects(
     ManualLogSource logger)
 {
     private const string FertilityVisualInstanceName =
-        "brivenia.OffWithTheirNuts.FertilityRestorationEffect";
+        Constants.PluginId + ".FertilityRestorationEffect";
 
     private readonly ConfigEntry<bool> enabled = enabled;
     private readonly ManualLogSource logger = logger;
