@@ -62,9 +62,9 @@ internal sealed class AnimalHoverText
     {
         // The status goes before the first line that starts with "[", or at the end if there is
         // none. For example, "Boar\n[E] Pet" becomes "Boar" + status + "\n[E] Pet".
-        int status = hoverText.IndexOf("\n[", StringComparison.Ordinal);
-        return status >= 0
-            ? hoverText.Insert(status, sterileStatusLine)
+        int firstActionLine = hoverText.IndexOf("\n[", StringComparison.Ordinal);
+        return firstActionLine >= 0
+            ? hoverText.Insert(firstActionLine, sterileStatusLine)
             : hoverText + sterileStatusLine;
     }
 

@@ -199,13 +199,12 @@ public sealed class OffWithTheirNutsPlugin : BaseUnityPlugin
         NetworkSterilityWrites.ChangeResult result = new NetworkSterilityWrites.ChangeResult();
         try
         {
-            ZNet network = serverSync.CurrentNetwork;
             List<NetworkSterilityWrites.TargetWrite> targets = new List<NetworkSterilityWrites.TargetWrite>(1)
             {
                 new NetworkSterilityWrites.TargetWrite(id)
             };
             yield return NetworkSterilityWrites.ApplyChanges(
-                network,
+                serverSync.CurrentNetwork,
                 targets,
                 requestedState,
                 result);
@@ -448,8 +447,8 @@ public sealed class OffWithTheirNutsPlugin : BaseUnityPlugin
                     continue;
                 }
 
-                object win = AccessTools.Property(manager, "DisplayingWindow")?.GetValue(plugin);
-                if (win is bool open && open)
+                object displayingWindow = AccessTools.Property(manager, "DisplayingWindow")?.GetValue(plugin);
+                if (displayingWindow is bool open && open)
                 {
                     AccessTools.Method(manager, "BuildSettingList", Type.EmptyTypes)?.Invoke(plugin, null);
                 }

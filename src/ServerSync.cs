@@ -55,8 +55,7 @@ internal sealed class ServerSync(
     {
         private static void Postfix(ZNet __instance)
         {
-            ServerSync? owner = OffWithTheirNutsPlugin.ActiveServerSync;
-            owner?.OpenWorld(__instance);
+            OffWithTheirNutsPlugin.ActiveServerSync?.OpenWorld(__instance);
         }
     }
 

@@ -10,14 +10,14 @@ namespace OffWithTheirNuts
         /// decimal separator, e.g. 3 and 1.234 give "...3 animals in 1.23s".
         /// </summary>
         internal static string GetFormattedResetResult(
-            TextResources localization,
+            TextResources textResources,
             int count,
             double seconds,
             int unconfirmed)
         {
             string result = string.Format(
                 System.Globalization.CultureInfo.InvariantCulture,
-                localization.ResetResult.GetQuantityString(count),
+                textResources.ResetResult.GetQuantityString(count),
                 count,
                 seconds);
             // Zero or negative adds nothing. The suffix is joined with no separator, so it carries
@@ -25,7 +25,7 @@ namespace OffWithTheirNuts
             if (unconfirmed > 0)
                 result += string.Format(
                     System.Globalization.CultureInfo.InvariantCulture,
-                    localization.ResetUnconfirmed,
+                    textResources.ResetUnconfirmed,
                     unconfirmed);
             return result;
         }
